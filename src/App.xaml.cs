@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace AccessDBDesigner
+{
+    public partial class App : Application
+    {
+    }
+}
