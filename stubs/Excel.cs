@@ -1,5 +1,5 @@
 // Stand-in for Excel's COM interop (Microsoft.Office.Interop.Excel), which is Windows-only and is
-// not rebuilt here: it holds only the members MainWindow calls, keeps the values it is given and
+// not rebuilt here: it holds only the members MainWindow calls, takes the values it is given and
 // shows nothing.
 namespace Microsoft.Office.Interop.Excel
 {
