@@ -33,8 +33,8 @@ namespace AccessDBDesigner
         /// </summary>
         Dbs dbs = null;
         /// <summary>
-        /// Holds the last SELECT result. The three export handlers read it directly, so they fail
-        /// if no query has returned rows since startup.
+        /// Holds the last SELECT result, or null before the first one and after a failed one; the
+        /// three export handlers then do nothing.
         /// </summary>
         DataTable dtResult = null;
 
@@ -263,15 +263,15 @@ namespace AccessDBDesigner
             {
                 if (!s1.Trim().Equals(""))
                 {
-                    // A statement counts as changing the database if one of these words appears
-                    // anywhere in it, even inside a name or literal. For example, "select created
-                    // from t" goes to changeDBS. Only the last SELECT's result stays in the grid.
-                    if (s1.ToLower().IndexOf("create") >= 0 ||
-                        s1.ToLower().IndexOf("alter") >= 0 ||
-                        s1.ToLower().IndexOf("drop") >= 0 ||
-                        s1.ToLower().IndexOf("insert") >= 0 ||
-                        s1.ToLower().IndexOf("update") >= 0 ||
-                        s1.ToLower().IndexOf("delete") >= 0)
+                    // A statement counts as changing the database if it begins with one of these
+                    // words, so "select created from t" is still selected. Only the last SELECT's
+                    // result stays in the grid.
+                    if (s1.Trim().ToLower().StartsWith("create") ||
+                        s1.Trim().ToLower().StartsWith("alter") ||
+                        s1.Trim().ToLower().StartsWith("drop") ||
+                        s1.Trim().ToLower().StartsWith("insert") ||
+                        s1.Trim().ToLower().StartsWith("update") ||
+                        s1.Trim().ToLower().StartsWith("delete"))
                     {
                         dbs.changeDBS(s1);
                         changeList = true;
@@ -377,6 +377,7 @@ namespace AccessDBDesigner
         }
         private void bnExportClipboard_Click(object sender, RoutedEventArgs e)
         {
+            if (dtResult == null) return;
             StringBuilder sb = new StringBuilder();
             DataRowCollection dr = dtResult.Rows;
             DataColumnCollection dc = dtResult.Columns;
@@ -421,6 +422,7 @@ namespace AccessDBDesigner
         /// </summary>
         private void bnExportComExcel_Click(object sender, RoutedEventArgs e)
         {
+            if (dtResult == null) return;
             Microsoft.Office.Interop.Excel.Application excel;
             Microsoft.Office.Interop.Excel.Workbook excelworkBook;
             excel = new Microsoft.Office.Interop.Excel.Application();
@@ -476,6 +478,7 @@ namespace AccessDBDesigner
         }
         private void bnExportExcel_Click(object sender, RoutedEventArgs e)
         {
+            if (dtResult == null) return;
             SaveFileDialog saveFileDialog1 = new SaveFileDialog();
             saveFileDialog1.Filter = "Excel-Datei (*.xls)|*.xls|All files (*.*)|*.*";
             saveFileDialog1.FilterIndex = 1;
