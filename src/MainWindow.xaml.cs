@@ -60,15 +60,15 @@ namespace AccessDBDesigner
         private void NewDBFileExecuted(object sender, ExecutedRoutedEventArgs e)
         {
             string filename = "";
-            SaveFileDialog openFileDialog1 = new SaveFileDialog();
-            openFileDialog1.Filter = "Datenbankdateien (*.mdb)|*.mdb|Alle Dateien (*.*)|*.*";
-            openFileDialog1.FilterIndex = 1;
-            openFileDialog1.DefaultExt = ".mdb";
-            openFileDialog1.InitialDirectory = Environment.CurrentDirectory;
-            openFileDialog1.RestoreDirectory = true;
-            if (openFileDialog1.ShowDialog() == true)
+            SaveFileDialog saveFileDialog1 = new SaveFileDialog();
+            saveFileDialog1.Filter = "Datenbankdateien (*.mdb)|*.mdb|Alle Dateien (*.*)|*.*";
+            saveFileDialog1.FilterIndex = 1;
+            saveFileDialog1.DefaultExt = ".mdb";
+            saveFileDialog1.InitialDirectory = Environment.CurrentDirectory;
+            saveFileDialog1.RestoreDirectory = true;
+            if (saveFileDialog1.ShowDialog() == true)
             {
-                filename = openFileDialog1.FileName.ToString();
+                filename = saveFileDialog1.FileName.ToString();
                 // The file must exist before openDataBase, which calls close and setDbs on the
                 // same path.
                 dbs.createDatabase(filename);
@@ -230,15 +230,15 @@ namespace AccessDBDesigner
         }
         private void SaveSQLText()
         {
-            SaveFileDialog openFileDialog1 = new SaveFileDialog();
-            openFileDialog1.Filter = "Textdateien (*.txt)|*.txt|Alle Dateien (*.*)|*.*";
-            openFileDialog1.FilterIndex = 1;
-            openFileDialog1.DefaultExt = ".txt";
-            openFileDialog1.InitialDirectory = Environment.CurrentDirectory;
-            openFileDialog1.RestoreDirectory = true;
-            if (openFileDialog1.ShowDialog() == true)
+            SaveFileDialog saveFileDialog1 = new SaveFileDialog();
+            saveFileDialog1.Filter = "Textdateien (*.txt)|*.txt|Alle Dateien (*.*)|*.*";
+            saveFileDialog1.FilterIndex = 1;
+            saveFileDialog1.DefaultExt = ".txt";
+            saveFileDialog1.InitialDirectory = Environment.CurrentDirectory;
+            saveFileDialog1.RestoreDirectory = true;
+            if (saveFileDialog1.ShowDialog() == true)
             {
-                System.IO.File.WriteAllText(openFileDialog1.FileName.ToString(), tInput.Text);
+                System.IO.File.WriteAllText(saveFileDialog1.FileName.ToString(), tInput.Text);
             }
         }
 
