@@ -68,7 +68,7 @@ namespace AccessDBDesigner
             saveFileDialog1.RestoreDirectory = true;
             if (saveFileDialog1.ShowDialog() == true)
             {
-                filename = saveFileDialog1.FileName.ToString();
+                filename = saveFileDialog1.FileName;
                 // The file must exist before openDataBase, which calls close and setDbs on the
                 // same path.
                 dbs.createDatabase(filename);
@@ -225,7 +225,7 @@ namespace AccessDBDesigner
             openFileDialog1.RestoreDirectory = true;
             if (openFileDialog1.ShowDialog() == true)
             {
-                tInput.Text = System.IO.File.ReadAllText(openFileDialog1.FileName.ToString());
+                tInput.Text = System.IO.File.ReadAllText(openFileDialog1.FileName);
             }
         }
         private void SaveSQLText()
@@ -238,7 +238,7 @@ namespace AccessDBDesigner
             saveFileDialog1.RestoreDirectory = true;
             if (saveFileDialog1.ShowDialog() == true)
             {
-                System.IO.File.WriteAllText(saveFileDialog1.FileName.ToString(), tInput.Text);
+                System.IO.File.WriteAllText(saveFileDialog1.FileName, tInput.Text);
             }
         }
 
@@ -379,7 +379,6 @@ namespace AccessDBDesigner
         {
             if (dtResult == null) return;
             StringBuilder sb = new StringBuilder();
-            DataRowCollection dr = dtResult.Rows;
             DataColumnCollection dc = dtResult.Columns;
 
             // Values are tab-separated with no tab after the last column, so a spreadsheet paste
@@ -486,7 +485,7 @@ namespace AccessDBDesigner
             saveFileDialog1.InitialDirectory = Environment.CurrentDirectory;
             if (saveFileDialog1.ShowDialog() == true)
             {
-                String filename = saveFileDialog1.FileName.ToString();
+                String filename = saveFileDialog1.FileName;
                 Export2EXCEL exp = new Export2EXCEL(filename);
                 exp.openFile();
                 int count = 0;
